@@ -119,9 +119,9 @@ public class Controller : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0))
         {
-            // A tap counts if either axis moved under 2 pixels, so a drag that moved on both axes
-            // is not treated as a tap.
-            if (Mathf.Abs(Input.mousePosition.x - this.tPos.x) < 2 || Mathf.Abs(Input.mousePosition.y - this.tPos.y) < 2)
+            // A tap counts only if the press moved under 2 pixels on both axes, so a drag on either
+            // axis is not treated as a tap.
+            if (Mathf.Abs(Input.mousePosition.x - this.tPos.x) < 2 && Mathf.Abs(Input.mousePosition.y - this.tPos.y) < 2)
             {
                 if (!complete && !gameOver && !isPause && startGame)
                 {
@@ -205,8 +205,7 @@ public class Controller : MonoBehaviour
 
 
             minutes = Mathf.Floor(timer / 60f).ToString("00");
-            // Shows the seconds part rounded rather than floored, so 59.6 s reads "60".
-            seconds = (timer % 60).ToString("00");
+            seconds = Mathf.Floor(timer % 60).ToString("00");
             GameObject.Find("Clock/Text").GetComponent<Text>().text = minutes + " : " + seconds;
 
         }
@@ -301,7 +300,7 @@ public class Controller : MonoBehaviour
         }
 
         // Shows time used, taking 180 s as the round length; this assumes timer started at 180.
-        GameObject.Find("box/Timer").GetComponent<Text>().text = "TIMER : " + Mathf.Floor((180f - timer) / 60f).ToString("00") + " : " + ((180f - timer) % 60).ToString("00");
+        GameObject.Find("box/Timer").GetComponent<Text>().text = "TIMER : " + Mathf.Floor((180f - timer) / 60f).ToString("00") + " : " + Mathf.Floor((180f - timer) % 60).ToString("00");
         GameObject.Find("box/Score").GetComponent<Text>().text = "SCORE : " + score;
         GameObject.Find("box/BestScore").GetComponent<Text>().text = "BEST : " + PlayerPrefs.GetInt("BestScore" + PlayerPrefs.GetInt("Level"));
         if (complete)

@@ -18,30 +18,15 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 operator +(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        }
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 
-        public static Vector3 operator -(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        }
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 
-        public static Vector3 operator -(Vector3 a)
-        {
-            return new Vector3(-a.x, -a.y, -a.z);
-        }
+        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 
-        public static Vector3 operator *(Vector3 a, float d)
-        {
-            return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
+        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 
-        public override string ToString()
-        {
-            return $"({x:0.00}, {y:0.00}, {z:0.00})";
-        }
+        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Ray
@@ -58,25 +43,13 @@ namespace UnityEngine
     {
         public const float Infinity = float.PositiveInfinity;
 
-        public static float Abs(float f)
-        {
-            return Math.Abs(f);
-        }
+        public static float Abs(float f) => Math.Abs(f);
 
-        public static float Floor(float f)
-        {
-            return MathF.Floor(f);
-        }
+        public static float Floor(float f) => MathF.Floor(f);
 
-        public static float Sin(float f)
-        {
-            return MathF.Sin(f);
-        }
+        public static float Sin(float f) => MathF.Sin(f);
 
-        public static float Cos(float f)
-        {
-            return MathF.Cos(f);
-        }
+        public static float Cos(float f) => MathF.Cos(f);
     }
 
     /// <summary>
@@ -86,10 +59,7 @@ namespace UnityEngine
     {
         public float orthographicSize;
 
-        public static Camera main
-        {
-            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled); }
-        }
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -98,20 +68,11 @@ namespace UnityEngine
                 (2 * position.y / Screen.height - 1) * orthographicSize, position.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-        }
+        public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
 
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            return new Ray { origin = ScreenToWorldPoint(new Vector3(position.x, position.y, 0)), direction = new Vector3(0, 0, 1) };
-        }
+        public Ray ScreenPointToRay(Vector3 position) => new Ray { origin = ScreenToWorldPoint(new Vector3(position.x, position.y, 0)), direction = new Vector3(0, 0, 1) };
 
-        public override string ToString()
-        {
-            return "Camera size " + orthographicSize;
-        }
+        public override string ToString() => "Camera size " + orthographicSize;
     }
 
     public class AudioSource : Behaviour
@@ -119,53 +80,32 @@ namespace UnityEngine
         bool playing;
         public bool mute;
 
-        public void Play()
-        {
-            playing = true;
-        }
+        public void Play() => playing = true;
 
-        public override string ToString()
-        {
-            return "AudioSource " + (playing ? "playing" : "stopped") + (mute ? ", muted" : "");
-        }
+        public override string ToString() => "AudioSource " + (playing ? "playing" : "stopped") + (mute ? ", muted" : "");
     }
 
     public class Animation : Behaviour
     {
         string clip;
 
-        public void Play()
-        {
-            clip = "default";
-        }
+        public void Play() => clip = "default";
 
-        public void Play(string animation)
-        {
-            clip = animation;
-        }
+        public void Play(string animation) => clip = animation;
 
-        public override string ToString()
-        {
-            return "Animation " + (clip == null ? "not played" : "played " + clip);
-        }
+        public override string ToString() => "Animation " + (clip == null ? "not played" : "played " + clip);
     }
 
     public class Animator : Behaviour
     {
-        public override string ToString()
-        {
-            return "Animator " + (enabled ? "on" : "off");
-        }
+        public override string ToString() => "Animator " + (enabled ? "on" : "off");
     }
 
     public class SpriteRenderer : Component
     {
         public Sprite sprite;
 
-        public override string ToString()
-        {
-            return "SpriteRenderer " + sprite?.name;
-        }
+        public override string ToString() => "SpriteRenderer " + sprite?.name;
     }
 
     public class BoxCollider2D : Component
@@ -176,10 +116,7 @@ namespace UnityEngine
     {
         public BoxCollider2D collider;
 
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.collider;
-        }
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider;
     }
 
     public static class Physics2D
@@ -226,10 +163,7 @@ namespace UnityEngine
     /// </summary>
     public static class Resources
     {
-        static string Folder(string path)
-        {
-            return Path.Combine(AppContext.BaseDirectory, "Resources", path);
-        }
+        static string Folder(string path) => Path.Combine(AppContext.BaseDirectory, "Resources", path);
 
         public static T Load<T>(string path) where T : Object
         {
@@ -253,19 +187,13 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public float fillAmount = 1;
 
-        public override string ToString()
-        {
-            return "Image " + (enabled ? "shown" : "hidden") + ", sprite " + (sprite?.name ?? "none") + $", fill {fillAmount:0.00}";
-        }
+        public override string ToString() => "Image " + (enabled ? "shown" : "hidden") + ", sprite " + (sprite?.name ?? "none") + $", fill {fillAmount:0.00}";
     }
 
     public class Text : Behaviour
     {
         public string text;
 
-        public override string ToString()
-        {
-            return $"Text \"{text}\"";
-        }
+        public override string ToString() => $"Text \"{text}\"";
     }
 }

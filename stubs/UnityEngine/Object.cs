@@ -13,10 +13,7 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        public static implicit operator bool(Object obj)
-        {
-            return obj != null && !obj.destroyed;
-        }
+        public static implicit operator bool(Object obj) => obj != null && !obj.destroyed;
 
         public static void Destroy(Object obj)
         {
@@ -27,10 +24,7 @@ namespace UnityEngine
             }
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            ((GameObject)target).kept = true;
-        }
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 
         /// <summary>
         /// Every component of type T on an object active in the hierarchy, in creation order.
@@ -54,22 +48,13 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public Transform transform
-        {
-            get { return (Transform)components[0]; }
-        }
+        public Transform transform => (Transform)components[0];
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
+        public GameObject gameObject => this;
 
         public bool activeSelf { get; private set; } = true;
 
-        public bool activeInHierarchy
-        {
-            get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-        }
+        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
@@ -77,15 +62,9 @@ namespace UnityEngine
             Refresh();
         }
 
-        public T GetComponent<T>()
-        {
-            return components.OfType<T>().FirstOrDefault();
-        }
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public T[] GetComponents<T>()
-        {
-            return components.OfType<T>().ToArray();
-        }
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -155,10 +134,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
 
-        public Transform transform
-        {
-            get { return gameObject.transform; }
-        }
+        public Transform transform => gameObject.transform;
 
         public override string name
         {
@@ -166,15 +142,9 @@ namespace UnityEngine
             set { gameObject.name = value; }
         }
 
-        public T GetComponent<T>()
-        {
-            return gameObject.GetComponent<T>();
-        }
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public override string ToString()
-        {
-            return GetType().Name;
-        }
+        public override string ToString() => GetType().Name;
     }
 
     public class Transform : Component
@@ -197,20 +167,11 @@ namespace UnityEngine
             }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
+        public int childCount => children.Count;
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
+        public Transform GetChild(int index) => children[index];
 
-        public override string ToString()
-        {
-            return "at " + position;
-        }
+        public override string ToString() => "at " + position;
     }
 
     public class Behaviour : Component
@@ -260,20 +221,11 @@ namespace UnityEngine
             return info?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 
-        public void StartCoroutine(IEnumerator routine)
-        {
-            Begin(routine, null);
-        }
+        public void StartCoroutine(IEnumerator routine) => Begin(routine, null);
 
-        public void StartCoroutine(string methodName)
-        {
-            Begin((IEnumerator)Call(methodName), methodName);
-        }
+        public void StartCoroutine(string methodName) => Begin((IEnumerator)Call(methodName), methodName);
 
-        public void StopCoroutine(string methodName)
-        {
-            Player.routines.ForEach(r => r.done |= r.owner == this && r.name == methodName);
-        }
+        public void StopCoroutine(string methodName) => Player.routines.ForEach(r => r.done |= r.owner == this && r.name == methodName);
 
         void Begin(IEnumerator body, string methodName)
         {

@@ -75,10 +75,7 @@ namespace UnityEngine
     {
         internal readonly float seconds;
 
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
+        public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
     public static class Time
@@ -106,25 +103,13 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return down;
-        }
+        public static bool GetMouseButtonDown(int button) => down;
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return up;
-        }
+        public static bool GetMouseButtonUp(int button) => up;
 
-        public static bool GetMouseButton(int button)
-        {
-            return held;
-        }
+        public static bool GetMouseButton(int button) => held;
 
-        public static bool GetKeyDown(KeyCode code)
-        {
-            return key == code;
-        }
+        public static bool GetKeyDown(KeyCode code) => key == code;
 
         /// <summary>
         /// Host side: where the pointer is for the next frame and whether it is pressed.
@@ -140,10 +125,7 @@ namespace UnityEngine
         /// <summary>
         /// Host side: a key pressed for the next frame.
         /// </summary>
-        public static void PressKey(KeyCode code)
-        {
-            key = code;
-        }
+        public static void PressKey(KeyCode code) => key = code;
 
         internal static void EndFrame()
         {
@@ -177,45 +159,24 @@ namespace UnityEngine
         /// </summary>
         public static bool quitting { get; private set; }
 
-        public static void OpenURL(string url)
-        {
-            Console.WriteLine("open " + url);
-        }
+        public static void OpenURL(string url) => Console.WriteLine("open " + url);
 
-        public static void Quit()
-        {
-            quitting = true;
-        }
+        public static void Quit() => quitting = true;
     }
 
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public static int GetInt(string key)
-        {
-            return values.TryGetValue(key, out object value) && value is int number ? number : 0;
-        }
+        public static int GetInt(string key) => values.TryGetValue(key, out object value) && value is int number ? number : 0;
 
-        public static void SetInt(string key, int value)
-        {
-            values[key] = value;
-        }
+        public static void SetInt(string key, int value) => values[key] = value;
 
-        public static string GetString(string key)
-        {
-            return values.TryGetValue(key, out object value) && value is string text ? text : "";
-        }
+        public static string GetString(string key) => values.TryGetValue(key, out object value) && value is string text ? text : "";
 
-        public static void SetString(string key, string value)
-        {
-            values[key] = value;
-        }
+        public static void SetString(string key, string value) => values[key] = value;
 
-        public static void DeleteAll()
-        {
-            values.Clear();
-        }
+        public static void DeleteAll() => values.Clear();
     }
 }
 
@@ -230,15 +191,9 @@ namespace UnityEngine.SceneManagement
         /// <summary>
         /// Host side: what builds the scene of that build index.
         /// </summary>
-        public static void AddScene(int sceneBuildIndex, Action build)
-        {
-            builders[sceneBuildIndex] = build;
-        }
+        public static void AddScene(int sceneBuildIndex, Action build) => builders[sceneBuildIndex] = build;
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            pending = sceneBuildIndex;
-        }
+        public static void LoadScene(int sceneBuildIndex) => pending = sceneBuildIndex;
 
         /// <summary>
         /// At the end of the frame: drops every root object that was not kept, then builds the scene
