@@ -68,7 +68,7 @@ public static class Scene0
             obj[i].AddComponent<SpriteRenderer>();
             obj[i].AddComponent<Animation>();
             UIobj[i] = Make("Slot" + (i + 1), bar);
-            UIobj[i].transform.position = new Vector3(-4 + 2 * (i % 5), -4.4f, 0);
+            UIobj[i].transform.position = new Vector3(-4 + 2 * i, -4.4f, 0);
             UIobj[i].AddComponent<Image>();
         }
         Make("LevelNo", screen).AddComponent<Text>();

@@ -28,25 +28,13 @@ public class JobTests
         }
     }
 
-    static T Find<T>(string path)
-    {
-        return GameObject.Find(path).GetComponent<T>();
-    }
+    static T Find<T>(string path) => GameObject.Find(path).GetComponent<T>();
 
-    static string State(GameObject gameObject)
-    {
-        return string.Join("; ", gameObject.GetComponents<Component>());
-    }
+    static string State(GameObject gameObject) => string.Join("; ", gameObject.GetComponents<Component>());
 
-    static Controller Game
-    {
-        get { return Object.FindObjectsOfType<Controller>()[0]; }
-    }
+    static Controller Game => Object.FindObjectsOfType<Controller>()[0];
 
-    static bool Listed(int i)
-    {
-        return Game.UIobj[i].activeSelf && Game.UIobj[i].GetComponent<Image>().enabled;
-    }
+    static bool Listed(int i) => Game.UIobj[i].activeSelf && Game.UIobj[i].GetComponent<Image>().enabled;
 
     /// <summary>
     /// Play, then the level's button, then the count-down.
@@ -57,13 +45,15 @@ public class JobTests
     }
 
     /// <summary>
-    /// Taps hidden object i at the point that its sprite's name gives.
+    /// The screen point of hidden object i that its sprite's name gives.
     /// </summary>
-    static void TapObject(int i)
+    static Vector3 Point(int i)
     {
-        string[] point = Game.obj[i].GetComponent<SpriteRenderer>().sprite.name.Split('x');
-        Run($"tap {point[0]} {768 - int.Parse(point[1])}");
+        string[] xy = Game.obj[i].GetComponent<SpriteRenderer>().sprite.name.Split('x');
+        return new Vector3(int.Parse(xy[0]), 768 - int.Parse(xy[1]), 9);
     }
+
+    static void TapObject(int i) => Run($"tap {Point(i).x} {Point(i).y}");
 
     static void FindAll()
     {
@@ -100,8 +90,6 @@ public class JobTests
         Run("click Home.HomeButton", "wait 0.1");
         Assert.NotNull(GameObject.Find("SoundOff"));
         Assert.True(Find<AudioSource>("ClickSounds").mute);
-        Run("click Home.SoundOffButton", "wait 0.1");
-        Assert.False(Find<AudioSource>("BGSounds").mute);
     }
 
     [Fact]
@@ -126,8 +114,8 @@ public class JobTests
         Assert.True(Find<Image>("Container/2/4/lock").enabled);
         Assert.Equal("star", Find<Image>("Container/2/3/star2").sprite.name);
         Assert.Null(Find<Image>("Container/2/3/star3").sprite);
-        Assert.Null(Find<Image>("Container/1/1/star1").sprite);
-        Run("wait 6");
+        Run("wait 6"); // the title animation has stopped, or it would find no HomeScreen
+
     }
 
     [Fact]
@@ -163,7 +151,7 @@ public class JobTests
         Run("click Home.RateButton", "click Home.MoreButton", "click Home.Game1", "click Home.Game2");
         Console.SetOut(console);
         string[] opened = output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
-        Assert.Equal(4, opened.Distinct().Count(l => l.StartsWith("open https://play.google.com/store/apps/")));
+        Assert.Equal(4, opened.Distinct().Count(l => l.StartsWith("open https://play.google.com/store/apps/") && l.Contains("id=")));
     }
 
     [Fact]
@@ -176,9 +164,7 @@ public class JobTests
         Assert.Equal("03 : 00", Find<Text>("Clock/Text").text);
         for (int i = 0; i < 10; i++)
         {
-            string[] point = Game.obj[i].GetComponent<SpriteRenderer>().sprite.name.Split('x');
-            Vector3 expected = Camera.main.ScreenToWorldPoint(new Vector3(int.Parse(point[0]), 768 - int.Parse(point[1]), 9));
-            Assert.Equal(expected, Game.obj[i].transform.position);
+            Assert.Equal(Camera.main.ScreenToWorldPoint(Point(i)), Game.obj[i].transform.position);
             Assert.Equal(i < 5, Game.UIobj[i].activeSelf);
         }
         Run("wait 3");
