@@ -203,6 +203,7 @@ namespace UnityEngine
                     awake = true;
                     Call("Awake");
                 }
+                // Awake may have destroyed its own object, as BGSound's second copy does.
                 if (live)
                 {
                     Call("OnEnable");

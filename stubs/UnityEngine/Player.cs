@@ -64,7 +64,10 @@ namespace UnityEngine
             /// </summary>
             internal void Step()
             {
-                done |= !body.MoveNext();
+                if (!body.MoveNext())
+                {
+                    done = true;
+                }
                 frame = frameCount;
                 until = Time.time + ((body.Current as WaitForSeconds)?.seconds ?? 0);
             }
