@@ -132,8 +132,8 @@ public class Controller : MonoBehaviour
                         for (int i = 0; i < 10; i++)
                         {
                             // Matches by GameObject name, so the ten objects need distinct names,
-                            // and only targets still shown in the bar count.
-                            if (ray2d.collider.gameObject.name == obj[i].name && UIobj[i].activeInHierarchy)
+                            // and only targets still shown in the bar count, so a found one counts once.
+                            if (ray2d.collider.gameObject.name == obj[i].name && UIobj[i].activeInHierarchy && UIobj[i].GetComponent<Image>().enabled)
                             {
                                 UIobj[i].GetComponent<Image>().enabled = false;
                                 foundObj++;
@@ -204,8 +204,8 @@ public class Controller : MonoBehaviour
 
 
 
-            minutes = Mathf.Floor(timer / 60f).ToString("00");
-            seconds = Mathf.Floor(timer % 60).ToString("00");
+            minutes = Mathf.Floor(Mathf.Max(timer, 0f) / 60f).ToString("00");
+            seconds = Mathf.Floor(Mathf.Max(timer, 0f) % 60).ToString("00");
             GameObject.Find("Clock/Text").GetComponent<Text>().text = minutes + " : " + seconds;
 
         }
@@ -222,7 +222,7 @@ public class Controller : MonoBehaviour
 	}
 
     /// <summary>
-    /// Blocks the view for two seconds, then takes 5 seconds off the clock.
+    /// Blocks the view for two seconds, then takes 5 seconds off the clock unless the level is complete.
     /// </summary>
     IEnumerator WaitTimer() {
         wrongTap = 0;
@@ -230,7 +230,10 @@ public class Controller : MonoBehaviour
 
         yield return new WaitForSeconds(2f);
 
-        timer -= 5;
+        if (!complete)
+        {
+            timer -= 5;
+        }
         BlackScreen.SetActive(false);
 
     }

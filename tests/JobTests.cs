@@ -185,6 +185,8 @@ public class JobTests
         Assert.Contains("playing", State(GameObject.Find("ObjectHitSounds")));
         Assert.True(Listed(5));
         Assert.Equal(Game.UIobj[0].transform.position, Game.UIobj[5].transform.position);
+        TapObject(0);
+        Assert.False(Listed(6));
         Assert.True(Game.obj[0].activeSelf);
         Run("wait 1");
         Assert.False(Game.obj[0].activeSelf);

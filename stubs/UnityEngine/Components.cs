@@ -47,6 +47,8 @@ namespace UnityEngine
 
         public static float Floor(float f) => MathF.Floor(f);
 
+        public static float Max(float a, float b) => Math.Max(a, b);
+
         public static float Sin(float f) => MathF.Sin(f);
 
         public static float Cos(float f) => MathF.Cos(f);
