@@ -403,7 +403,7 @@ public class Controller : MonoBehaviour
         isPause = false;
         PauseScreen.SetActive(false);
 
-        Time.timeScale = 1f; ;
+        Time.timeScale = 1f;
     }
 
     public void HintButton() {
@@ -432,7 +432,7 @@ public class Controller : MonoBehaviour
     public void YesButton() {
     }
 
-    IEnumerator WairForVidAds() {
+    IEnumerator WaitForVidAds() {
         yield return new WaitForSeconds(10f);
         AdPopUpScreen.SetActive(true);
         popUp = true;

@@ -367,7 +367,7 @@ public class JobTests
     public void PopUp_CloseHidesItAndLetsTapsThrough()
     {
         PlayLevel(1);
-        Game.StartCoroutine("WairForVidAds");
+        Game.StartCoroutine("WaitForVidAds");
         Run("wait 10");
         TapObject(0);
         Assert.NotNull(GameObject.Find("AdPopUpScreen"));
