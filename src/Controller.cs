@@ -57,7 +57,7 @@ public class Controller : MonoBehaviour
             Ypos[i] = int.Parse(arr[1]);
 
             obj[i].GetComponent<SpriteRenderer>().sprite = sp[i];
-            obj[i].transform.position = ScreenToWorld(GetXPos(Xpos[i]), setYpos(Ypos[i]));
+            obj[i].transform.position = ScreenToWorld(GetXPos(Xpos[i]), GetYPosFromTop(Ypos[i]));
             obj[i].AddComponent<BoxCollider2D>();
 
 			obj[i].transform.localScale = GameObject.Find("mainBG").gameObject.transform.localScale;
@@ -325,7 +325,7 @@ public class Controller : MonoBehaviour
     }
 
 
-    public float setYpos(float val)
+    public float GetYPosFromTop(float val)
     {
 
         // Flips Y because sprite coordinates count from the top while screen coordinates count
