@@ -32,7 +32,7 @@ public class Controller : MonoBehaviour
     private Sprite[] sp = new Sprite[10];
     private Touch touch;
     private Vector3 tPos;
-    float Mpos;
+    float barHeight;
 
     void Start()
     {
@@ -94,8 +94,8 @@ public class Controller : MonoBehaviour
         {
             // Presses in the bottom 60/383 of the screen fall on the UI bar and are not treated as
             // scene taps; at 766 px high that is 120 px.
-            Mpos = Screen.height * 60 / 383;
-            if (Input.mousePosition.y < Mpos || isPause)
+            barHeight = Screen.height * 60 / 383;
+            if (Input.mousePosition.y < barHeight || isPause)
             {
                 return;
             }
