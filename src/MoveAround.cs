@@ -9,19 +9,19 @@ public class MoveAround : MonoBehaviour
 
     public float speed;
     public float height;
-    private float s, h, t, width, timeDuration;
+    private float inspectorSpeed, inspectorHeight, width, angle;
 
     // Use this for initialization
     void Start()
     {
-        s = speed;
-        h = height;
+        inspectorSpeed = speed;
+        inspectorHeight = height;
 
     }
 
     void OnEnable()
     {
-        timeDuration = Mathf.Abs(transform.position.y);
+        angle = Mathf.Abs(transform.position.y);
         width = transform.position.x - Camera.main.transform.position.x;
 
     }
@@ -31,8 +31,8 @@ public class MoveAround : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        speed = s;
-        height = h;
+        speed = inspectorSpeed;
+        height = inspectorHeight;
     }
 
     // Update is called once per frame
@@ -40,9 +40,9 @@ public class MoveAround : MonoBehaviour
     {
         Vector3 cameraPos = GameObject.Find("Main Camera").transform.position;
 
-        timeDuration += Time.deltaTime * speed;
-        float xVal = Mathf.Cos(timeDuration) * width;
-        float yVal = Mathf.Sin(timeDuration) * height;
+        angle += Time.deltaTime * speed;
+        float xVal = Mathf.Cos(angle) * width;
+        float yVal = Mathf.Sin(angle) * height;
         float zVal = 0;
 
         transform.position = new Vector3(cameraPos.x + xVal, cameraPos.y + yVal, zVal);
