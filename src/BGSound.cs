@@ -7,13 +7,13 @@ using UnityEngine;
 public class BGSound : MonoBehaviour
 {
 
-    public static BGSound i;
+    public static BGSound instance;
     // Use this for initialization
     void Awake()
     {
-        if (!i)
+        if (!instance)
         {
-            i = this;
+            instance = this;
             GameObject.Find("BGSounds").GetComponent<AudioSource>().Play();
             DontDestroyOnLoad(gameObject);
         }
