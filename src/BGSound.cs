@@ -19,7 +19,7 @@ public class BGSound : MonoBehaviour
         }
         else
         {
-            Destroy(transform.gameObject);
+            Destroy(gameObject);
         }
     }
 

@@ -60,7 +60,7 @@ public class Controller : MonoBehaviour
             obj[i].transform.position = ScreenToWorld(GetXPos(Xpos[i]), GetYPosFromTop(Ypos[i]));
             obj[i].AddComponent<BoxCollider2D>();
 
-			obj[i].transform.localScale = GameObject.Find("mainBG").gameObject.transform.localScale;
+			obj[i].transform.localScale = GameObject.Find("mainBG").transform.localScale;
 
             UIobj[i].GetComponent<Image>().sprite = sp[i];
             // Only the first five targets show in the bar at the start; the rest fill in as
@@ -410,7 +410,7 @@ public class Controller : MonoBehaviour
         // Hints the first object still active and refills the hint bar.
         for (int i = 0; i < 10; i++)
         {
-            if (obj[i].gameObject.activeInHierarchy)
+            if (obj[i].activeInHierarchy)
             {
                 obj[i].GetComponent<Animation>().Play();
                 HintTimer = HintTimerTmp;

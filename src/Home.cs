@@ -68,9 +68,9 @@ public class Home : MonoBehaviour
             {
                 yield return new WaitForSeconds(0.5f);
                 // HomeScreen must have at least five children or GetChild throws.
-                if (GameObject.Find("HomeScreen").gameObject.transform.GetChild(i) && GameObject.Find("HomeScreen"))
+                if (GameObject.Find("HomeScreen").transform.GetChild(i) && GameObject.Find("HomeScreen"))
                 {
-                    GameObject.Find("HomeScreen").gameObject.transform.GetChild(i).GetComponent<Animation>().Play("gameText1");
+                    GameObject.Find("HomeScreen").transform.GetChild(i).GetComponent<Animation>().Play("gameText1");
                 }
             }
         }
